@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
@@ -14,9 +13,13 @@ public class JobTests
     private static Transform A => GameManager.PersoA.transform;
     private static Transform B => GameManager.PersoB.transform;
     private static string Scene => SceneManager.GetActiveScene().name;
+    private static bool quit;
+
+    static JobTests() => Application.quitting += () => quit = true;
 
     public JobTests()
     {
+        quit = false;
         InputAction.Press(Move);
         Host.Load("Level 1");
     }
@@ -26,18 +29,6 @@ public class JobTests
         Host.Send("OnControllerColliderHit", "Lava", "A");
         Host.Wait(0.1f);
     }
-
-    private static bool Quits(Action action)
-    {
-        bool quit = false;
-        Action onQuit = () => quit = true;
-        Application.quitting += onQuit;
-        action();
-        Application.quitting -= onQuit;
-        return quit;
-    }
-
-    private static string Material(string name) => GameObject.Find(name).GetComponent<MeshRenderer>().material.name;
 
     [Fact]
     public void Start_BuildsTheLayoutAndHidesTheCursor()
@@ -146,7 +137,8 @@ public class JobTests
         Host.Wait(1.1f);
         Assert.Equal("Difficulty", Scene);
         Assert.Equal(0, GameManager.deathsCount);
-        Assert.True(Quits(() => Host.Send("OnTriggerEnter", "ExitTrigger", "B")));
+        Host.Send("OnTriggerEnter", "ExitTrigger", "B");
+        Assert.True(quit);
     }
 
     [Fact]
@@ -172,10 +164,10 @@ public class JobTests
         Assert.NotNull(GameObject.Find("Pause Camera"));
         Assert.Equal(0f, Time.timeScale);
         Assert.False(GameManager.PersoA.anim.GetBool("isWalking"));
-        Assert.Equal("choose", Material("Exit"));
+        Assert.Equal("choose", GameObject.Find("Exit").GetComponent<MeshRenderer>().material.name);
         InputAction.Press("<Keyboard>/downArrow");
         Host.Wait(0.1f);
-        Assert.Equal("choose", Material("Continue"));
+        Assert.Equal("choose", GameObject.Find("Continue").GetComponent<MeshRenderer>().material.name);
         InputAction.Press(Restart);
         Host.Wait(0.1f);
         Assert.Null(GameObject.Find("Pause Camera"));
@@ -199,8 +191,10 @@ public class JobTests
     [Fact]
     public void Pause_ExitQuits()
     {
-        Assert.True(Quits(() => { InputAction.Press(Pause); InputAction.Press(Restart); }));
         InputAction.Press(Pause);
+        InputAction.Press(Restart);
+        InputAction.Press(Pause);
+        Assert.True(quit);
     }
 
     [Fact]
