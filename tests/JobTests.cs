@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of shared/JOBS.md and their rules, through the host; each test starts from a scene load.</summary>
+/// <summary>What the game does, and the rules it rests on, through the host; each test starts from a scene load.</summary>
 public class JobTests
 {
     private const string Move = "<Gamepad>/leftStick", Pause = "<Keyboard>/escape", Restart = "<Keyboard>/r";
